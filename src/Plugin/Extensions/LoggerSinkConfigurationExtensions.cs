@@ -1,0 +1,16 @@
+using System;
+using Plugin.LogEventSinks;
+using Serilog;
+using Serilog.Configuration;
+
+namespace Plugin.Extensions
+{
+    public static class LoggerSinkConfigurationExtensions
+    {
+        public static LoggerConfiguration IikoSink( this LoggerSinkConfiguration loggerConfiguration,
+            IFormatProvider formatProvider = null )
+        {
+            return loggerConfiguration.Sink( new IikoSink( formatProvider ) );
+        }
+    }
+}
